@@ -10,6 +10,7 @@ public class EZChapterSelectButton : MonoBehaviour {
 
 	void Awake() {
 		overlayButton = (UIButton) GetComponent(typeof(UIButton));
+		overlayButton.AddInputDelegate(InputDelegate);
 		// EZ GUI calls ButtonClicked on this component by name when the button is clicked.
 		overlayButton.scriptWithMethodToInvoke = this;
 		overlayButton.methodToInvoke = "ButtonClicked";

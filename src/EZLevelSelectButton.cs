@@ -13,6 +13,7 @@ public class EZLevelSelectButton : MonoBehaviour {
 	void Awake () {
 		buttonBackgroundSprite = (PackedSprite) GetComponentInChildren(typeof(PackedSprite));
 		overlayButton = (UIButton) GetComponent(typeof(UIButton));
+		overlayButton.AddInputDelegate(InputDelegate);
 		// methodToInvoke is not set here, so the method name comes from the button's own setup.
 		overlayButton.scriptWithMethodToInvoke = this;
 	}
@@ -21,6 +22,7 @@ public class EZLevelSelectButton : MonoBehaviour {
 		// Shows the 1-based level number: levelId 0 shows "1".
 		overlayButton.Text = "" + (1 + levelId);
 		inited = true;
+		UpdateStatus();
 	}
 	
 	void OnEnable() {

@@ -82,14 +82,23 @@ public class GameProgressManager : MonoBehaviour
 	// Instance
 	public static GameProgressManager GetInstance()
 	{
-		// Creates a host GameObject on first use when none was assigned; that object is not marked
-		// DontDestroyOnLoad here.
+		// Creates a host GameObject on first use when none was assigned; that object is kept
+		// across scene loads.
 		if(instance == null)
 		{
 			GameObject go = new GameObject("GameProgressManager");
 			instance = (GameProgressManager)go.AddComponent(typeof(GameProgressManager));
+			DontDestroyOnLoad(go);
 		}
 		return instance;
+	}
+
+	void Awake()
+	{
+		chapterMaterials = new Material[numberOfChapters];
+		for(int i = 0; i < numberOfChapters; i++)
+			chapterMaterials[i] = (Material)Resources.Load("Materials/Chapter" + i, typeof(Material));
+		CheckUnlockPoint();
 	}
 
 	void Start () 
@@ -289,8 +298,8 @@ public class GameProgressManager : MonoBehaviour
     public void CheckUnlockPoint()
     {
         int stars = PlayerPrefs.GetInt("GameProgress", 0);
-        // Only advances, never lowers currentUnlockPoint; it is held in memory, so it restarts at
-        // 0 each run until this is called.
+        // Only advances, never lowers currentUnlockPoint; it is held in memory and set from the
+        // saved stars in Awake.
         while(currentUnlockPoint < unlockPoints.Length - 1 && stars >= unlockPoints[currentUnlockPoint + 1])
         {
             currentUnlockPoint ++;

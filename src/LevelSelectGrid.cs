@@ -16,9 +16,8 @@ public class LevelSelectGrid : MonoBehaviour {
 		
 		//4 buttons across
 		int rowWidth = 4;
-		// Integer division always adds a row, so 12 levels give 4 rows with the last one empty,
-		// which shifts the grid's vertical centring.
-		int numRows = 1 + levelsCount / rowWidth;
+		// Rounded up, so 12 levels give 3 rows and 13 give 4.
+		int numRows = (levelsCount + rowWidth - 1) / rowWidth;
 		
 		// Centres the grid on this object: with 4 across, the first column sits 1.5 button widths
 		// left of centre.

@@ -21,7 +21,7 @@ public class PaddleBuilder : MonoBehaviour
         o = (Mathf.PI * (angleSpread / (float)numColliders)) / 180f;
 
         // Width set to the chord across that angle so neighbouring colliders meet around the arc.
-        colliderScale = new Vector3(Mathf.Sin(o) * p / Mathf.Sin(0.5f * (180f - o)), colliderScale.y, colliderScale.z);
+        colliderScale = new Vector3(Mathf.Sin(o) * p / Mathf.Sin(0.5f * (Mathf.PI - o)), colliderScale.y, colliderScale.z);
 
         for (int i = 0 ; i < numColliders ; ++i)
         {

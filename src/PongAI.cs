@@ -88,9 +88,7 @@ public class PongAI : MonoBehaviour
 
         iminentPos = xPos;
 
-        // Also divided by the creature count, which pulls the average toward zero when there are
-        // several.
-        averageXPos /= (normConst > 0f ? normConst : 1f) * (attractors.Count > 0 ? attractors.Count : 1);
+        averageXPos /= (normConst > 0f ? normConst : 1f);
 
         // The paddle edge is shifted toward the others so the nearest hit lands off-centre.
         if (averageXPos < xPos)

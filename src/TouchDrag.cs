@@ -14,6 +14,7 @@ public class TouchDrag : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		touchCollider = (Collider)GetComponentInChildren(typeof(Collider));
+		targetPosition = transform.position;
 	}
 	
 	void Update () {
@@ -41,8 +42,7 @@ public class TouchDrag : MonoBehaviour {
 		}
 		
 		
-		// Follows the target quickly, but targetPosition starts at the origin, so before any drag
-		// the object moves there.
+		// Follows the target quickly; before any drag the target is the object's start position.
 		transform.position = Vector3.Lerp(transform.position, targetPosition, Time.deltaTime*20f);
 		
 		
