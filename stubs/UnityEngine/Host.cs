@@ -162,7 +162,7 @@ namespace UnityEngine
 			{
 				again = false;
 				foreach (MonoBehaviour m in LiveBehaviours())
-					if (!m.started && m.awoken && m.enabled)
+					if (!m.started && m.awoken && m.enabled && m.gameObject.active && !m.destroyed)
 					{
 						m.started = true;
 						Call(m, "Start", null);
