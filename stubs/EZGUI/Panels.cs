@@ -23,6 +23,9 @@ public class UIPanelManager : MonoBehaviour
 		get { return currentPanel; }
 	}
 
+	// The way the last panel came in.
+	public MENU_DIRECTION direction { get; private set; }
+
 	void Awake()
 	{
 		CollectPanels();
@@ -74,6 +77,7 @@ public class UIPanelManager : MonoBehaviour
 		if (!panel.gameObject.active)
 			panel.gameObject.active = true;
 		currentPanel = panel;
+		this.direction = direction;
 		StartTransition();
 	}
 
