@@ -54,6 +54,7 @@ public class JobTests
 	{
 		World.New();
 		Scenes.Register();
+		GoogleAnalyticsHelper.Instance.Settings(null, null);
 		string output = World.Output(() => { Host.Start(Scenes.First); Host.Wait(1.1f); });
 		Assert.Equal("NanoPanda", Application.loadedLevelName);
 		Assert.Equal("LoadingImagePanel", Panel());
@@ -134,6 +135,9 @@ public class JobTests
 		Assert.False(buttons[1].GetComponent<UIButton>().controlIsEnabled);
 		Assert.Equal("Locked", buttons[1].GetComponentInChildren(typeof(PackedSprite)).GetComponent<PackedSprite>().GetCurAnim().name);
 		Assert.Equal("ENTER THE ATOM", Get<SpriteText>("ChapterTitle0").Text);
+		UIManager.instance.Press(buttons[0].GetComponent<UIButton>());
+		Do("wait 0.3");
+		Assert.Equal(0.9f, buttons[0].transform.localScale.x, 2);
 		UIManager.instance.Tap(buttons[1].GetComponent<UIButton>());
 		Do("wait 1");
 		Assert.Equal("Menus", Application.loadedLevelName);

@@ -64,6 +64,9 @@ public class PlayRuleTests
 		level.RegisterPanda();
 		Host.Frame();
 		for (int i = 0; i < taken; i++) level.OptionalTargetDestroyed();
+		Host.Wait(0.1f);
+		// While a panda is still out, the win waits for the last target.
+		Assert.Equal(taken == targets, level.LevelIsEnded());
 		level.DeregisterPanda();
 		Host.Wait(0.1f);
 		GameProgressManager progress = GameProgressManager.GetInstance();
@@ -94,7 +97,7 @@ public class PlayRuleTests
 			KeyCode.Alpha7, KeyCode.Alpha8, KeyCode.Alpha9, KeyCode.Alpha0, KeyCode.Space, KeyCode.Space };
 		Assert.Equal(expected, Array.ConvertAll(counters, c => c.GetComponent<Touchable>().fireKey));
 		Host.KeyDown(KeyCode.Alpha0);
-		Host.Frame();
+		Host.Wait(0.1f);
 		Assert.Equal(new[] { 0, 0, 0, 0, 0, 0, 0, 0, 0, 1, 0, 0 }, Array.ConvertAll(counters, c => c.began));
 	}
 
@@ -103,7 +106,7 @@ public class PlayRuleTests
 	{
 		World.New();
 		PongAI ai = null;
-		Attractor[] pandas = new Attractor[3];
+		Attractor[] pandas = new Attractor[4];
 		World.Scene(() =>
 		{
 			new GameObject("SimulationManager").AddComponent<SimulationManager>();
@@ -121,12 +124,11 @@ public class PlayRuleTests
 			}
 		});
 		Host.Frame();
-		Func<int, Vector3, Vector3, Attractor> place = (i, at, velocity) =>
+		Action<int, Vector3, Vector3> place = (i, at, velocity) =>
 		{
 			pandas[i].transform.position = at;
 			pandas[i].rigidbody.velocity = velocity;
 			SimulationManager.GetInstance().RegisterAttractor(pandas[i]);
-			return pandas[i];
 		};
 		// Crosses y = -5 after 5 s at x = -19: off the left wall to 9, off the right wall to 1.
 		place(0, new Vector3(1f, 0f, 0f), new Vector3(-4f, -1f, 0f));
@@ -134,12 +136,14 @@ public class PlayRuleTests
 		Assert.Equal(1f, World.Field<float>(ai, "iminentPos"), 4);
 		Assert.Equal(1f, World.Field<float>(ai, "averageXPos"), 4);
 
-		// Crosses after 1 s at x = 2 (weight 1, the first to arrive); the last one moves away.
+		// Then one crossing after 1 s at x = 2 (weight 1, the first to arrive), one after 2.5 s at x = -2
+		// (weight 0.16) and one moving away (not counted).
 		place(1, new Vector3(1f, -3f, 0f), new Vector3(1f, -2f, 0f));
-		place(2, new Vector3(0f, 0f, 0f), new Vector3(0f, 1f, 0f));
+		place(2, new Vector3(-2f, 0f, 0f), new Vector3(0f, -2f, 0f));
+		place(3, new Vector3(0f, 0f, 0f), new Vector3(0f, 1f, 0f));
 		ai.SetDifficulty(1f);
 		Assert.Equal(2f, World.Field<float>(ai, "iminentPos"), 4);
-		Assert.Equal((1f / 25f * 1f + 1f * 2f) / (1f / 25f + 1f), World.Field<float>(ai, "averageXPos"), 4);
+		Assert.Equal((0.04f * 1f + 1f * 2f + 0.16f * -2f) / (0.04f + 1f + 0.16f), World.Field<float>(ai, "averageXPos"), 4);
 	}
 
 	[Fact]

@@ -33,7 +33,7 @@ namespace UnityEngine
 		internal static bool inFixed;
 		internal static int frameCount;
 
-		internal static readonly HashSet<KeyCode> keysHeld = new HashSet<KeyCode>(), keysDown = new HashSet<KeyCode>(), keysUp = new HashSet<KeyCode>();
+		internal static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>(), keysUp = new HashSet<KeyCode>();
 		internal static readonly SortedDictionary<int, Touch> touches = new SortedDictionary<int, Touch>();
 
 		/// <summary>Set when the game calls Application.Quit.</summary>
@@ -61,7 +61,7 @@ namespace UnityEngine
 			objects.Clear(); scenes.Clear(); sceneOrder.Clear(); destroyQueue.Clear(); invokes.Clear(); triggers.Clear();
 			building = false; pendingLoad = null; QuitRequested = false;
 			time = fixedTime = realtime = 0; timeScale = 1f; deltaTime = 0f; frameCount = 0;
-			keysHeld.Clear(); keysDown.Clear(); keysUp.Clear(); touches.Clear();
+			keysDown.Clear(); keysUp.Clear(); touches.Clear();
 			Application.loadedLevelName = "";
 			PlayerPrefs.Reload();
 		}
@@ -74,8 +74,8 @@ namespace UnityEngine
 			return go;
 		}
 
-		public static void KeyDown(KeyCode key) { keysHeld.Add(key); keysDown.Add(key); }
-		public static void KeyUp(KeyCode key) { keysHeld.Remove(key); keysUp.Add(key); }
+		public static void KeyDown(KeyCode key) { keysDown.Add(key); }
+		public static void KeyUp(KeyCode key) { keysUp.Add(key); }
 
 		/// <summary>Sets one finger for the next frame; Began and Moved become Stationary after it, Ended goes.</summary>
 		public static void Touch(int fingerId, Vector2 position, TouchPhase phase)
@@ -195,7 +195,7 @@ namespace UnityEngine
 				if (rb == null) continue;
 				if (!rb.isKinematic)
 				{
-					rb.velocity += rb.force * (FixedStep / rb.mass);
+					rb.velocity += rb.force * FixedStep;
 					go.transform.position += rb.velocity * FixedStep;
 					if (rb.angularVelocity.z != 0f)
 						go.transform.rotation = Quaternion.AngleAxis(rb.angularVelocity.z * Mathf.Rad2Deg * FixedStep, Vector3.forward) * go.transform.rotation;
@@ -441,7 +441,7 @@ namespace UnityEngine
 				for (int i = 0; i < copy.Length; i++) copy.SetValue(Remap(array.GetValue(i), map), i);
 				return copy;
 			}
-			if (value != null && value.GetType().IsClass && value.GetType().IsSerializable && value.GetType().Assembly != typeof(object).Assembly)
+			if (value != null && value.GetType().IsClass && value.GetType().IsDefined(typeof(SerializableAttribute), false) && value.GetType().Assembly != typeof(object).Assembly)
 				return typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(value, null);
 			return value;
 		}
@@ -504,7 +504,7 @@ namespace UnityEngine
 
 		internal static void CancelInvoke(MonoBehaviour target, string method)
 		{
-			invokes.RemoveAll(i => ReferenceEquals(i.target, target) && (method == null || i.method == method));
+			invokes.RemoveAll(i => ReferenceEquals(i.target, target) && i.method == method);
 		}
 	}
 }

@@ -33,7 +33,6 @@ namespace UnityEngine
 	{
 		public Vector3 velocity, angularVelocity;
 		public bool isKinematic;
-		public float mass = 1f;
 		internal Vector3 force;
 		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
 		public void AddForce(Vector3 f) { force += f; }
@@ -238,8 +237,8 @@ namespace UnityEngine
 
 		public static void Label(Rect position, string text)
 		{
-			if (labelFrame != Time.frameCount) labels.Clear();
-			labelFrame = Time.frameCount;
+			if (labelFrame != Host.frameCount) labels.Clear();
+			labelFrame = Host.frameCount;
 			labels.Add(text);
 		}
 	}

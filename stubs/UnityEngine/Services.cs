@@ -14,7 +14,6 @@ namespace UnityEngine
 		public static float deltaTime { get { return Host.inFixed ? Host.FixedStep : Host.deltaTime; } }
 		public static float fixedDeltaTime { get { return Host.FixedStep; } }
 		public static float realtimeSinceStartup { get { return (float)Host.realtime; } }
-		public static int frameCount { get { return Host.frameCount; } }
 		public static float timeScale { get { return Host.timeScale; } set { Host.timeScale = value; } }
 	}
 
@@ -39,8 +38,6 @@ namespace UnityEngine
 	public static class Input
 	{
 		public static Touch[] touches { get { return Host.touches.Values.ToArray(); } }
-		public static int touchCount { get { return Host.touches.Count; } }
-		public static bool GetKey(KeyCode key) { return Host.keysHeld.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return Host.keysDown.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return Host.keysUp.Contains(key); }
 
@@ -99,7 +96,6 @@ namespace UnityEngine
 		public static float GetFloat(string key, float defaultValue) { string v = Get(key, "f:"); return v == null ? defaultValue : float.Parse(v, CultureInfo.InvariantCulture); }
 		public static void SetInt(string key, int value) { Values[key] = "i:" + value.ToString(CultureInfo.InvariantCulture); Save(); }
 		public static void SetFloat(string key, float value) { Values[key] = "f:" + value.ToString("R", CultureInfo.InvariantCulture); Save(); }
-		public static bool HasKey(string key) { return Values.ContainsKey(key); }
 		public static void DeleteAll() { Values.Clear(); Save(); }
 	}
 
