@@ -1,4 +1,4 @@
-using System;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -127,6 +127,16 @@ public static class Scenes
 		panda.outgoingAttractionStrength = 1f;
 		panda.deathPrefab = Effect("PandaDeath").transform;
 		return panda;
+	}
+
+	/// <summary>A launcher at the bottom with a queue of pandas and a lights animation per count.</summary>
+	static void AddLauncher(string name, float x, Panda panda, int count)
+	{
+		GameObject launcher = Obj(name, null, x, -8f);
+		Add<Launcher>(launcher).pandaQueue = Enumerable.Repeat(panda, count).ToArray();
+		Add<Touchable>(launcher).touchRadius = 1.5f;
+		Sprite(Obj("LauncherSprite", launcher.transform, 0f, 0f), "Fire:0.3", "Load:0.35");
+		Sprite(Obj("LauncherLightsSprite", launcher.transform, 0f, -1f), Enumerable.Range(0, count + 1).Select(i => i.ToString()).ToArray());
 	}
 
 	/// <summary>Pong, Breakout, Pegs and Pinball: a level manager is found there but not updated.</summary>
@@ -382,14 +392,7 @@ public static class Scenes
 		Panda panda = PandaPrefab("Panda");
 		Add<LimitSpeed>(panda.gameObject).maxSpeed = 15f;
 		for (int l = 0; l < launchers; l++)
-		{
-			GameObject launcher = Obj("Launcher" + l, null, l * 4f - 2f * (launchers - 1), -8f);
-			Launcher script = Add<Launcher>(launcher);
-			script.pandaQueue = new Panda[] { panda, panda, panda };
-			Add<Touchable>(launcher).touchRadius = 1.5f;
-			Sprite(Obj("LauncherSprite", launcher.transform, 0f, 0f), "Fire:0.3", "Load:0.35");
-			Sprite(Obj("LauncherLightsSprite", launcher.transform, 0f, -1f), "0", "1", "2", "3");
-		}
+			AddLauncher("Launcher" + l, l * 4f - 2f * (launchers - 1), panda, 3);
 		for (int c = 0; c < cores; c++)
 		{
 			GameObject core = Obj("PowerCore" + c, null, c * 5f - 2.5f * (cores - 1), 5f);
@@ -549,11 +552,7 @@ public static class Scenes
 	{
 		PlayField();
 		Panda panda = PandaPrefab("PegPanda");
-		GameObject launcher = Obj("Launcher", null, 0f, -8f);
-		Add<Launcher>(launcher).pandaQueue = new Panda[] { panda, panda, panda, panda, panda };
-		Add<Touchable>(launcher).touchRadius = 1.5f;
-		Sprite(Obj("LauncherSprite", launcher.transform, 0f, 0f), "Fire:0.3", "Load:0.35");
-		Sprite(Obj("LauncherLightsSprite", launcher.transform, 0f, -1f), "0", "1", "2", "3", "4", "5");
+		AddLauncher("Launcher", 0f, panda, 5);
 
 		PegsManager pegs = Add<PegsManager>(Obj("PegsManager", null, 0f, 0f));
 		pegs.totalScoreText = Text("ScoreTotal", null, "");

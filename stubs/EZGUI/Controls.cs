@@ -47,20 +47,14 @@ static class EZMethodCaller
 	}
 }
 
-public class UIButton : SpriteRoot, IUIObject
+/// <summary>
+/// What the controls share: they can be switched off, and pass input to their delegates.
+/// </summary>
+public class UIControl : SpriteRoot, IUIObject
 {
-	public string text = "";
-	public MonoBehaviour scriptWithMethodToInvoke;
-	public string methodToInvoke = "";
 	public bool controlEnabled = true;
 
 	private EZInputDelegate inputDelegate;
-
-	public string Text
-	{
-		get { return text; }
-		set { text = value; }
-	}
 
 	public bool controlIsEnabled
 	{
@@ -73,26 +67,42 @@ public class UIButton : SpriteRoot, IUIObject
 		inputDelegate += del;
 	}
 
-	/// <summary>
-	/// Passes the input to the delegates; a release while enabled is a click.
-	/// </summary>
-	public void OnInput(ref POINTER_INFO ptr)
+	public virtual void OnInput(ref POINTER_INFO ptr)
 	{
 		if (inputDelegate != null)
 			inputDelegate(ref ptr);
+	}
+}
+
+public class UIButton : UIControl
+{
+	public string text = "";
+	public MonoBehaviour scriptWithMethodToInvoke;
+	public string methodToInvoke = "";
+
+	public string Text
+	{
+		get { return text; }
+		set { text = value; }
+	}
+
+	/// <summary>
+	/// Passes the input to the delegates; a release while enabled is a click.
+	/// </summary>
+	public override void OnInput(ref POINTER_INFO ptr)
+	{
+		base.OnInput(ref ptr);
 		if (ptr.evt == POINTER_INFO.INPUT_EVENT.RELEASE && controlEnabled)
 			EZMethodCaller.Call(scriptWithMethodToInvoke, methodToInvoke);
 	}
 }
 
-public class UISlider : MonoBehaviour, IUIObject
+public class UISlider : UIControl
 {
 	public MonoBehaviour scriptWithMethodToInvoke;
 	public string methodToInvoke = "";
-	public bool controlEnabled = true;
 
 	private float sliderValue;
-	private EZInputDelegate inputDelegate;
 
 	/// <summary>
 	/// Kept in 0..1; a change calls the slider's method.
@@ -109,50 +119,13 @@ public class UISlider : MonoBehaviour, IUIObject
 			EZMethodCaller.Call(scriptWithMethodToInvoke, methodToInvoke);
 		}
 	}
-
-	public bool controlIsEnabled
-	{
-		get { return controlEnabled; }
-		set { controlEnabled = value; }
-	}
-
-	public void AddInputDelegate(EZInputDelegate del)
-	{
-		inputDelegate += del;
-	}
-
-	public void OnInput(ref POINTER_INFO ptr)
-	{
-		if (inputDelegate != null)
-			inputDelegate(ref ptr);
-	}
 }
 
-public class UIListItem : SpriteRoot, IUIObject
+public class UIListItem : SpriteRoot
 {
-	public bool controlEnabled = true;
-
-	private EZInputDelegate inputDelegate;
-
-	public bool controlIsEnabled
-	{
-		get { return controlEnabled; }
-		set { controlEnabled = value; }
-	}
-
-	public void AddInputDelegate(EZInputDelegate del)
-	{
-		inputDelegate += del;
-	}
-
-	public void OnInput(ref POINTER_INFO ptr)
-	{
-		if (inputDelegate != null)
-			inputDelegate(ref ptr);
-	}
 }
 
-public class UIScrollList : MonoBehaviour, IUIObject
+public class UIScrollList : UIControl
 {
 	public enum ORIENTATION { HORIZONTAL, VERTICAL }
 
@@ -160,11 +133,8 @@ public class UIScrollList : MonoBehaviour, IUIObject
 	public Vector2 viewableArea;
 	public float itemSpacing;
 	public ORIENTATION orientation = ORIENTATION.HORIZONTAL;
-	public bool controlEnabled = true;
-
 	private List<GameObject> items;
 	private float scrollPosition;
-	private EZInputDelegate inputDelegate;
 
 	void Start()
 	{
@@ -210,22 +180,5 @@ public class UIScrollList : MonoBehaviour, IUIObject
 	{
 		get { return scrollPosition; }
 		set { scrollPosition = Mathf.Clamp01(value); }
-	}
-
-	public bool controlIsEnabled
-	{
-		get { return controlEnabled; }
-		set { controlEnabled = value; }
-	}
-
-	public void AddInputDelegate(EZInputDelegate del)
-	{
-		inputDelegate += del;
-	}
-
-	public void OnInput(ref POINTER_INFO ptr)
-	{
-		if (inputDelegate != null)
-			inputDelegate(ref ptr);
 	}
 }
