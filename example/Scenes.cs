@@ -14,8 +14,10 @@ public static class Scenes
 		Host.RegisterScene(First, Bootstrap);
 		Host.RegisterScene("NanoPanda", Kept);
 		Host.RegisterScene("Menus", Menus);
-		Host.RegisterScene("Level0-0", Level00);
-		Host.RegisterScene("Level0-1", Level01);
+		// Every level of every chapter, alternating between the two layouts.
+		for (int c = 0; c < 5; c++)
+			for (int l = 0; l < 16; l++)
+				Host.RegisterScene("Level" + c + "-" + l, l % 2 == 0 ? (System.Action)Level00 : Level01);
 		Host.RegisterScene("Pong", Pong);
 		Host.RegisterScene("Breakout", Breakout);
 		Host.RegisterScene("Pegs", Pegs);
@@ -284,7 +286,7 @@ public static class Scenes
 		{
 			string[] part = games[i].Split(':');
 			UIButton b = Button(part[0], list.transform, gui, part[1]);
-			Add<UnlockableButton>(b.gameObject).unlockLevel = i + 1;
+			Add<UnlockableButton>(b.gameObject).unlockLevel = i;
 			Sprite(Obj("Padlock", b.transform, 0f, 0f), "Locked", "Open");
 			items[i] = b.gameObject;
 		}

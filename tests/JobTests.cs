@@ -338,8 +338,9 @@ public class JobTests
 		Assert.True(Get<UIButton>("GoToUnlockButton").controlIsEnabled);
 		Do("tap GoToUnlockButton", "wait 1.5");
 		Assert.Equal("UnlockSelectPanel", Panel());
-		Assert.True(Get<UIButton>("PongButton").controlIsEnabled);
-		Assert.False(Get<UIButton>("BreakoutButton").controlIsEnabled);
+		Assert.Equal(1f / 3f, Get<UIScrollList>("UnlockList").ScrollPosition, 3);
+		Assert.True(Get<UIButton>("BreakoutButton").controlIsEnabled);
+		Assert.False(Get<UIButton>("PegsButton").controlIsEnabled);
 		Host.Reset();
 		Scenes.Register();
 		Host.Start(Scenes.First);
@@ -395,8 +396,6 @@ public class JobTests
 	public void PongPlaysRoundsAgainstTheComputer()
 	{
 		Title();
-		Earn(30);
-		Progress.CheckUnlockPoint();
 		Do("tap UnlocksButton", "tap PongButton", "wait 1.5");
 		Assert.Equal("Pong", Application.loadedLevelName);
 		Assert.Equal("PongModeSelect", Panel());
@@ -422,7 +421,7 @@ public class JobTests
 	public void BreakoutBricksTakeHitsAndSpawnTheirEffects()
 	{
 		Title();
-		Earn(65);
+		Earn(30);
 		Progress.CheckUnlockPoint();
 		Do("tap UnlocksButton", "tap BreakoutButton", "wait 1.5");
 		Assert.Equal(20, Object.FindObjectsOfType(typeof(BreakoutBrick)).Length);
@@ -450,7 +449,7 @@ public class JobTests
 	public void PegsScoreWithAGrowingComboAndCompleteOnTheRequiredPegs()
 	{
 		Title();
-		Earn(100);
+		Earn(65);
 		Progress.CheckUnlockPoint();
 		Do("tap UnlocksButton", "tap PegsButton", "wait 1.5");
 		Peg[] pegs = Object.FindObjectsOfType(typeof(Peg)).Cast<Peg>().ToArray();
