@@ -5,10 +5,10 @@ using Xunit;
 /// <summary>One test a job of JOBS.md, started as the example starts it, through the example's scenes.</summary>
 public class JobTests
 {
-	static GameProgressManager Progress { get { return GameProgressManager.GetInstance(); } }
+	internal static GameProgressManager Progress { get { return GameProgressManager.GetInstance(); } }
 
 	/// <summary>The program's start, up to the title panel.</summary>
-	static string Title()
+	internal static string Title()
 	{
 		World.New();
 		Scenes.Register();
@@ -16,7 +16,7 @@ public class JobTests
 	}
 
 	/// <summary>Runs the example's commands; the game must throw and log no error meanwhile.</summary>
-	static string Do(params string[] lines)
+	internal static string Do(params string[] lines)
 	{
 		string output = World.Output(() => { foreach (string line in lines) Program.Run(line); });
 		Assert.DoesNotContain("error:", output);
@@ -26,13 +26,13 @@ public class JobTests
 		return output;
 	}
 
-	static string Panel(string manager = "MenusPanelManager")
+	internal static string Panel(string manager = "MenusPanelManager")
 	{
 		UIPanel current = GameObject.Find(manager).GetComponent<UIPanelManager>().CurrentPanel;
 		return current ? current.name : "-";
 	}
 
-	static T Get<T>(string name) where T : Component { return Program.Named(name).GetComponent<T>(); }
+	internal static T Get<T>(string name) where T : Component { return Program.Named(name).GetComponent<T>(); }
 
 	/// <summary>Earns stars as winning levels would; the unlock point moves on at the next check, as on a return to the menus.</summary>
 	static void Earn(int stars)
@@ -41,9 +41,9 @@ public class JobTests
 			Progress.SetLevelProgress(i / 16, i % 16, stars >= 3 ? GameProgressManager.LevelProgressState.ThreeStars : (GameProgressManager.LevelProgressState)(2 + stars));
 	}
 
-	static Panda[] Pandas() { return Object.FindObjectsOfType(typeof(Panda)).Cast<Panda>().ToArray(); }
+	internal static Panda[] Pandas() { return Object.FindObjectsOfType(typeof(Panda)).Cast<Panda>().ToArray(); }
 
-	static void Level(int chapter, int level)
+	internal static void Level(int chapter, int level)
 	{
 		Progress.GoToLevel(chapter, level);
 		Do("wait 1.5");
