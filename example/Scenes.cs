@@ -64,6 +64,13 @@ public static class Scenes
 		return button;
 	}
 
+	static void Slider(string name, Transform parent, MonoBehaviour script, string method)
+	{
+		UISlider slider = Add<UISlider>(Obj(name, parent, 0f, 0f));
+		slider.scriptWithMethodToInvoke = script;
+		slider.methodToInvoke = method;
+	}
+
 	static SpriteText Text(string name, Transform parent, string text)
 	{
 		SpriteText t = Add<SpriteText>(Obj(name, parent, 0f, 0f));
@@ -236,12 +243,8 @@ public static class Scenes
 		Add<AndroidOnly>(buy.gameObject);
 
 		Transform options = Panel("OptionsPanel");
-		UISlider music = Add<UISlider>(Obj("MusicSlider", options, 0f, 2f));
-		music.scriptWithMethodToInvoke = gui;
-		music.methodToInvoke = "MusicSliderChanged";
-		UISlider sfx = Add<UISlider>(Obj("SFXSlider", options, 0f, 0f));
-		sfx.scriptWithMethodToInvoke = gui;
-		sfx.methodToInvoke = "SFXSliderChanged";
+		Slider("MusicSlider", options, gui, "MusicSliderChanged");
+		Slider("SFXSlider", options, gui, "SFXSliderChanged");
 		Button("ResetButton", options, gui, "ConfirmReset");
 		Button("OptionsBackButton", options, gui, "BackToTitleButton");
 
@@ -344,7 +347,7 @@ public static class Scenes
 		Add<TotalStarsIndicator>(total.gameObject);
 
 		GameObject bar = Obj("GameProgressBar", panel, 0f, -8f);
-		Add<UISlider>(Obj("ProgressSlider", bar.transform, 0f, 0f));
+		Slider("ProgressSlider", bar.transform, null, "");
 		GameProgressBar progressBar = Add<GameProgressBar>(bar);
 		Button("GoToUnlockButton", bar.transform, progressBar, "GoToUnlock");
 

@@ -398,16 +398,10 @@ namespace UnityEngine
 			go.activeSelf = source.activeSelf;
 			map[source] = go;
 			map[source.transform] = go.transform;
+			if (parent != null) go.transform.parent = parent;
 			go.transform.localPosition = source.transform.localPosition;
 			go.transform.localRotation = source.transform.localRotation;
 			go.transform.localScale = source.transform.localScale;
-			if (parent != null)
-			{
-				go.transform.parent = parent;
-				go.transform.localPosition = source.transform.localPosition;
-				go.transform.localRotation = source.transform.localRotation;
-				go.transform.localScale = source.transform.localScale;
-			}
 			foreach (Component c in source.components)
 			{
 				if (c is Transform || c.destroyed) continue;
