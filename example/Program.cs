@@ -65,11 +65,11 @@ public static class Program
 		switch (w[0])
 		{
 			case "wait": Args(w, 1); Host.Wait(Number(w[1])); break;
-			case "tap": Args(w, 1); UI().Tap((IUIObject)Part(w[1], typeof(IUIObject))); Host.Frame(); break;
-			case "slide": Args(w, 2); ((UISlider)Part(w[1], typeof(UISlider))).Value = Number(w[2]); Host.Frame(); break;
+			case "tap": UI().Tap((IUIObject)Part(Objects(w, 1)[0], typeof(IUIObject))); Host.Frame(); break;
+			case "slide": Args(w, 2); ((UISlider)Part(Named(w[1]), typeof(UISlider))).Value = Number(w[2]); Host.Frame(); break;
 			case "scroll":
 				Args(w, 2);
-				UIScrollList list = (UIScrollList)Part(w[1], typeof(UIScrollList));
+				UIScrollList list = (UIScrollList)Part(Named(w[1]), typeof(UIScrollList));
 				float p = Number(w[2]);
 				UIManager ui = UI();
 				ui.Press(list);
@@ -93,13 +93,13 @@ public static class Program
 				break;
 			case "up": Args(w, 0); Host.Touch(0, finger, TouchPhase.Ended); Host.Frame(); break;
 			case "hit":
-				Args(w, 2);
-				GameObject a = Named(w[1]), b = Named(w[2]);
+				GameObject[] pair = Objects(w, 2);
+				GameObject a = pair[0], b = pair[1];
 				Host.Contact(a, b); Host.Frame();
 				Host.EndContact(a, b); Host.Frame();
 				break;
 			case "load": Args(w, 1); Application.LoadLevel(w[1]); Host.Frame(); break;
-			case "show": Args(w, 1); Console.WriteLine(w[1] + ": " + Value(Named(w[1]))); break;
+			case "show": Console.WriteLine(w[1] + ": " + Value(Objects(w, 1)[0])); break;
 			default: throw new Answer("unknown command: " + w[0]);
 		}
 	}
@@ -126,10 +126,31 @@ public static class Program
 		return ui;
 	}
 
-	/// <summary>An active object of that name, else the first active object with a component of that type name.</summary>
-	public static GameObject Named(string name)
+	/// <summary>The objects named after the command, each name optionally followed by N for the Nth of that name.</summary>
+	static GameObject[] Objects(string[] w, int count)
 	{
-		GameObject go = GameObject.Find(name);
+		List<GameObject> found = new List<GameObject>();
+		for (int i = 1; i < w.Length; i++)
+		{
+			int nth;
+			if (i + 1 < w.Length && int.TryParse(w[i + 1], out nth))
+			{
+				found.Add(Named(w[i], nth));
+				i++;
+			}
+			else
+				found.Add(Named(w[i]));
+		}
+		if (found.Count != count)
+			throw new Answer(w[0] + " takes " + (count == 1 ? "a name" : count + " names") + ", each with an optional number");
+		return found.ToArray();
+	}
+
+	/// <summary>The Nth active object of that name in the order the scene made them, else the Nth active
+	/// object with a component of that type name.</summary>
+	public static GameObject Named(string name, int nth = 1)
+	{
+		GameObject go = Object.FindObjectsOfType(typeof(Transform)).Cast<Transform>().Select(t => t.gameObject).Where(g => g.name == name).ElementAtOrDefault(nth - 1);
 		if (go)
 			return go;
 		if (types == null)
@@ -141,17 +162,17 @@ public static class Program
 						types[t.Name] = t;
 		}
 		Type type;
-		Component c = types.TryGetValue(name, out type) ? (Component)Object.FindObjectOfType(type) : null;
+		Component c = types.TryGetValue(name, out type) ? (Component)Object.FindObjectsOfType(type).ElementAtOrDefault(nth - 1) : null;
 		if (!c)
-			throw new Answer("no object or component named " + name);
+			throw new Answer("no object or component named " + name + (nth > 1 ? " " + nth : ""));
 		return c.gameObject;
 	}
 
-	static Component Part(string name, Type type)
+	static Component Part(GameObject go, Type type)
 	{
-		Component c = Named(name).GetComponent(type);
+		Component c = go.GetComponent(type);
 		if (!c)
-			throw new Answer(name + " has no " + type.Name);
+			throw new Answer(go.name + " has no " + type.Name);
 		return c;
 	}
 
@@ -166,6 +187,9 @@ public static class Program
 		UISlider slider = go.GetComponent<UISlider>();
 		if (slider)
 			return slider.Value.ToString("F2", CultureInfo.InvariantCulture);
+		UIScrollList list = go.GetComponent<UIScrollList>();
+		if (list)
+			return list.ScrollPosition.ToString("F2", CultureInfo.InvariantCulture);
 		return go.transform.position.ToString();
 	}
 }

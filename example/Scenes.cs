@@ -85,6 +85,15 @@ public static class Scenes
 		return panel.transform;
 	}
 
+	/// <summary>The bar toward the next unlock point, with its button to the newest unlock.</summary>
+	static void ProgressBar(Transform panel)
+	{
+		GameObject bar = Obj("GameProgressBar", panel, 0f, -8f);
+		Slider("ProgressSlider", bar.transform, null, "");
+		GameProgressBar progressBar = Add<GameProgressBar>(bar);
+		Button("GoToUnlockButton", bar.transform, progressBar, "GoToUnlock");
+	}
+
 	/// <summary>The manager is made after its panels, so the panels' scripts start before it hides them.</summary>
 	static void PanelManager(string name, Transform parent, params Transform[] panels)
 	{
@@ -283,7 +292,7 @@ public static class Scenes
 		GameObject list = Obj("UnlockList", unlocks, 0f, 0f);
 		Add<UIScrollList>(list);
 		Add<SnapScrollList>(list);
-		string[] games = { "PongButton:LoadPong", "BreakoutButton:LoadBreakout", "PegsButton:LoadPegs", "MoreAppsButton:Unit9AppsButton" };
+		string[] games = { "PongButton:LoadPong", "BreakoutButton:LoadBreakout", "PegsButton:LoadPegs", "MoreAppsButton:Unit9AppsButton", "ScoresListButton:ScoresButton" };
 		GameObject[] items = new GameObject[games.Length];
 		for (int i = 0; i < games.Length; i++)
 		{
@@ -316,6 +325,7 @@ public static class Scenes
 		Button("ContinueButton", win, gui, "Continue");
 		Button("RestartAfterWinButton", win, gui, "RestartLevelAfterWin");
 		Button("WinMenuButton", win, gui, "LoadMenus");
+		ProgressBar(win);
 
 		Transform lose = Panel("GameLosePanel");
 		Button("LoseRestartButton", lose, gui, "RestartLevel");
@@ -346,10 +356,7 @@ public static class Scenes
 		Sprite(marker);
 		Add<TotalStarsIndicator>(total.gameObject);
 
-		GameObject bar = Obj("GameProgressBar", panel, 0f, -8f);
-		Slider("ProgressSlider", bar.transform, null, "");
-		GameProgressBar progressBar = Add<GameProgressBar>(bar);
-		Button("GoToUnlockButton", bar.transform, progressBar, "GoToUnlock");
+		ProgressBar(panel);
 
 		GameObject listPrefab = Host.Asset("ChapterScrollList");
 		Add<UIScrollList>(listPrefab);
@@ -395,6 +402,7 @@ public static class Scenes
 		Add<SimulationManager>(Obj("SimulationManager", null, 0f, 0f)).magnetismLinesMaterial = new Material();
 
 		Panda panda = PandaPrefab("Panda");
+		panda.lifeSpan = 5f;
 		Add<LimitSpeed>(panda.gameObject).maxSpeed = 15f;
 		for (int l = 0; l < launchers; l++)
 			AddLauncher("Launcher" + l, l * 4f - 2f * (launchers - 1), panda, 3);
@@ -557,6 +565,7 @@ public static class Scenes
 	{
 		PlayField();
 		Panda panda = PandaPrefab("PegPanda");
+		panda.lifeSpan = 5f;
 		AddLauncher("Launcher", 0f, panda, 5);
 
 		PegsManager pegs = Add<PegsManager>(Obj("PegsManager", null, 0f, 0f));

@@ -425,6 +425,7 @@ public class EZGUIManager : MonoBehaviour {
 	
 	private void SkipLevel()
 	{
+		LevelManager.GetInstance().EndLevel();
 		GameProgressManager.GetInstance().SkipLevel();
 	}
 

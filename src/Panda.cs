@@ -258,6 +258,10 @@ public class Panda : Attractor
 		fireSound.pitch = Random.Range(0.75f, 1.5f);
 
         SimulationManager.GetInstance().RegisterAttractor(this);
+
+        // A life span of 0 keeps the creature alive for as long as its round lasts.
+        if (lifeSpan > 0f)
+            Invoke("Kill", lifeSpan);
     }
 
 	public void Kill()

@@ -43,6 +43,15 @@ public class JobTests
 
 	internal static Panda[] Pandas() { return Object.FindObjectsOfType(typeof(Panda)).Cast<Panda>().ToArray(); }
 
+	/// <summary>A new start of the program, up to the title panel, keeping the saved prefs.</summary>
+	static void NewStart()
+	{
+		Host.Reset();
+		Scenes.Register();
+		Host.Start(Scenes.First);
+		Do("wait 2");
+	}
+
 	internal static void Level(int chapter, int level)
 	{
 		Progress.GoToLevel(chapter, level);
@@ -127,6 +136,7 @@ public class JobTests
 	public void LevelSelectShowsProgressAndLoadsAnOpenLevel()
 	{
 		Title();
+		Progress.SetLevelProgress(0, 2, GameProgressManager.LevelProgressState.Unlocked);
 		Do("tap PlayButton", "tap ChapterButton0", "wait 1");
 		EZLevelSelectButton[] buttons = GameObject.Find("LevelGrid0").GetComponentsInChildren(typeof(EZLevelSelectButton)).Cast<EZLevelSelectButton>().ToArray();
 		Assert.Equal(16, buttons.Length);
@@ -138,14 +148,15 @@ public class JobTests
 		UIManager.instance.Press(buttons[0].GetComponent<UIButton>());
 		Do("wait 0.3");
 		Assert.Equal(0.9f, buttons[0].transform.localScale.x, 2);
-		UIManager.instance.Tap(buttons[1].GetComponent<UIButton>());
-		Do("wait 1");
+		Do("tap LevelButton(Clone) 2", "wait 1");
 		Assert.Equal("Menus", Application.loadedLevelName);
-		string output = Do("tap LevelButton(Clone)", "wait 1.5");
+		Do("tap LevelButton(Clone) 3", "wait 1.5");
+		Assert.Equal("Level0-2", Application.loadedLevelName);
+		Assert.Equal("GameOverlayPanel", Panel());
+		Assert.Equal("LEVEL 1-3", Get<SpriteText>("CurrentLevelText").Text);
+		string output = Do("tap PauseButton", "tap PausedMenuButton", "wait 1.5", "tap LevelButton(Clone) 1", "wait 1.5");
 		Assert.Contains("PlayMovie: IntroVideo.mp4", output);
 		Assert.Equal("Level0-0", Application.loadedLevelName);
-		Assert.Equal("GameOverlayPanel", Panel());
-		Assert.Equal("LEVEL 1-1", Get<SpriteText>("CurrentLevelText").Text);
 	}
 
 	[Fact]
@@ -329,24 +340,24 @@ public class JobTests
 	}
 
 	[Fact]
-	public void ProgressIsKeptAcrossANewStartUntilReset()
+	public void WinScreenBarGoesToTheNewestUnlockAndProgressIsKeptAcrossANewStartUntilReset()
 	{
 		Title();
-		Earn(30);
-		Do("tap PlayButton", "wait 1.2");
+		Earn(117);
+		NewStart();
+		Level(2, 8);
+		Do("key Alpha1", "wait 0.5", "hit Panda Star0", "hit Panda Star1", "hit Panda Star2", "hit Panda PowerCore0", "wait 2");
+		Assert.Equal("GameWinPanel", Panel());
 		Assert.Equal(1f, Get<UISlider>("ProgressSlider").Value);
 		Assert.True(Get<UIButton>("GoToUnlockButton").controlIsEnabled);
 		Do("tap GoToUnlockButton", "wait 1.5");
 		Assert.Equal("UnlockSelectPanel", Panel());
-		Assert.Equal(1f / 3f, Get<UIScrollList>("UnlockList").ScrollPosition, 3);
-		Assert.True(Get<UIButton>("BreakoutButton").controlIsEnabled);
-		Assert.False(Get<UIButton>("PegsButton").controlIsEnabled);
-		Host.Reset();
-		Scenes.Register();
-		Host.Start(Scenes.First);
-		Do("wait 2", "tap PlayButton", "wait 1");
-		Assert.Equal("30", Get<SpriteText>("TotalStarsIndicator").Text);
-		Assert.True(Get<UIButton>("ChapterButton1").controlIsEnabled);
+		Assert.Equal(1f, Get<UIScrollList>("UnlockList").ScrollPosition, 3);
+		Assert.True(Get<UIButton>("ScoresListButton").controlIsEnabled);
+		NewStart();
+		Do("tap PlayButton", "wait 1");
+		Assert.Equal("120", Get<SpriteText>("TotalStarsIndicator").Text);
+		Assert.True(Get<UIButton>("ChapterButton3").controlIsEnabled);
 		Do("tap BackToTitleButton", "tap OptionsButton", "tap ResetButton", "tap ResetYesButton");
 		Assert.Equal("TitlePanel", Panel());
 		Assert.Equal(0, Progress.GetTotalStars());
@@ -462,12 +473,14 @@ public class JobTests
 		Do("wait 0.1");
 		Assert.Equal("Score: 30 (x3)", Get<SpriteText>("ScoreTotal").Text);
 		Assert.Equal("+20", Object.FindObjectsOfType(typeof(ScoreText)).Cast<ScoreText>().Last().GetComponent<SpriteText>().Text);
+		Do("wait 5");
+		Assert.Equal("Score: 30 (x1)", Get<SpriteText>("ScoreTotal").Text);
+		Do("key Alpha1", "wait 0.2");
+		panda = Pandas().First(p => p.IsAlive()).gameObject;
 		Host.Contact(panda, pegs.Single(p => !p.optional).gameObject);
 		Assert.True(World.Field<bool>(PegsManager.GetInstance(), "levelComplete"));
-		Do("hit " + panda.name + " Magazine");
-		panda.GetComponent<Panda>().Kill();
-		Do("wait 0.1");
-		Assert.Equal("Score: 60 (x4)", Get<SpriteText>("ScoreTotal").Text);
+		Do("hit " + panda.name + " Magazine", "wait 5");
+		Assert.Equal("Score: 40 (x2)", Get<SpriteText>("ScoreTotal").Text);
 	}
 
 	[Fact]

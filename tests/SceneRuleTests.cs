@@ -3,8 +3,8 @@ using UnityEngine;
 using Xunit;
 using static JobTests;
 
-/// <summary>Rules the jobs rest on, checked in the example's scenes: launchers, panda guards, the
-/// chapter list's fling, Pong's difficulty, and where the menus open after a level.</summary>
+/// <summary>Rules the jobs rest on, checked in the example's scenes: launchers, panda guards and life
+/// spans, skip, the chapter list's fling, Pong's difficulty, and where the menus open after a level.</summary>
 public class SceneRuleTests
 {
 	[Fact]
@@ -41,6 +41,32 @@ public class SceneRuleTests
 		panda.Kill();
 		panda.Kill();
 		Assert.Equal(1, World.Field<int>(level, "numPandasAlive"));
+	}
+
+	[Fact]
+	public void AFiredPandaDiesAfterItsLifeSpanAndOneWithoutLivesOn()
+	{
+		Title();
+		Level(0, 0);
+		Do("key Alpha1", "wait 4.9");
+		Panda first = Pandas().Single(p => p.IsAlive());
+		foreach (Panda p in Pandas()) p.lifeSpan = 0f;
+		Do("key Alpha1", "wait 0.2");
+		Assert.False(first.IsAlive());
+		Do("wait 6");
+		Assert.True(Pandas().Single(p => p.IsAlive()).lifeSpan == 0f);
+	}
+
+	[Fact]
+	public void AWinDuringTheLoadAfterSkipCreditsNothing()
+	{
+		Title();
+		Level(0, 0);
+		Do("key Alpha1", "wait 0.5", "tap PauseButton", "tap SkipButton", "hit Panda PowerCore0", "wait 1.5");
+		Assert.Equal("Level0-1", Application.loadedLevelName);
+		Assert.Equal(GameProgressManager.LevelProgressState.Unlocked, Progress.GetLevelProgress(0, 1));
+		Assert.Equal(GameProgressManager.LevelProgressState.Locked, Progress.GetLevelProgress(0, 2));
+		Assert.Equal("-", Panel("WinMessagePanelManager"));
 	}
 
 	[Fact]

@@ -5,7 +5,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.ExceptionServices;
 
 namespace UnityEngine
 {
@@ -462,8 +461,9 @@ namespace UnityEngine
 			object[] args = null;
 			if (ps.Length == 1)
 				args = new object[] { value ?? (ps[0].ParameterType.IsValueType ? Activator.CreateInstance(ps[0].ParameterType) : null) };
+			// As in Unity, a script's exception is logged and the frame goes on.
 			try { method.Invoke(target, args); }
-			catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
+			catch (TargetInvocationException e) { Console.WriteLine("error: " + e.InnerException.GetType().Name + ": " + e.InnerException.Message.Replace('\n', ' ') + " (" + target.GetType().Name + "." + message + ")"); }
 			return true;
 		}
 
