@@ -55,8 +55,6 @@ public static class Program
 
 	static void Error(Exception e)
 	{
-		while (e is TargetInvocationException && e.InnerException != null)
-			e = e.InnerException;
 		Console.WriteLine("error: " + e.GetType().Name + ": " + e.Message.Replace('\n', ' ').Replace("\r", ""));
 	}
 
