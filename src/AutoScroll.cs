@@ -15,6 +15,7 @@ public class AutoScroll : MonoBehaviour {
 	{
 		scrolling = false;
 		// Each enable stops scrolling and restarts the 3-second delay before it begins again.
+		CancelInvoke("StartScroll");
 		Invoke("StartScroll", 3f);
 	}
 	
@@ -44,6 +45,7 @@ public class AutoScroll : MonoBehaviour {
 			case POINTER_INFO.INPUT_EVENT.RELEASE_OFF:
 			case POINTER_INFO.INPUT_EVENT.DRAG:
 			case POINTER_INFO.INPUT_EVENT.RELEASE:
+				CancelInvoke("StartScroll");
 				scrolling = false;
 				break;
 		}

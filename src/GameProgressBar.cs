@@ -54,9 +54,9 @@ public class GameProgressBar : MonoBehaviour {
 				goToUnlockButton.SetColor(new Color(0f, 0f, 0f, 0f));
 			}
 		} else {
-			// With no new progress the bar jumps straight to the value and the unlock button is
-			// left as it was.
-			slider.Value = progress;
+			// With no new progress the bar jumps straight to the value, and the unlock button shows
+			// if that value is 1.
+			UpdateSliderValue(progress);
 		}
 	}
 

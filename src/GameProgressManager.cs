@@ -380,7 +380,8 @@ public class GameProgressManager : MonoBehaviour
         GoogleAnalyticsHelper.Instance.LogEvent("EventsTracking", "GameStats", "NumTriesBeforeSkip", progressId, numTriesBeforeWin);
         numTriesBeforeWin = 0;
         UnlockNextLevel();
-        ProgressToNextLevel();
+        SetCurrentLevel(GetCurrentLevel() + 1);
+        LoadCurrentLevel();
     }
 
     public void ProgressToNextLevel()

@@ -66,7 +66,7 @@ public sealed class GoogleAnalyticsHelper {
 		
 		string utmccn = "utmcsr" + equalSTR + "(direct)" + pipeSTR + "utmccn" + equalSTR + "(direct)" + pipeSTR + "utmcmd" + equalSTR + "(none)"+ WWW.EscapeURL(";");
 		
-		string utmzzz =  clientid + "." + timeSTAMP + "2.2.2." + utmccn;
+		string utmzzz =  clientid + "." + timeSTAMP + ".2.2.2." + utmccn;
 		
 		
 		// page must not be null. An empty page falls back to the loaded scene name.
@@ -89,7 +89,7 @@ public sealed class GoogleAnalyticsHelper {
 		gaKeys.Add("utmdt", WWW.EscapeURL(page));
 		gaKeys.Add("utmhid",extractRandom.ToString());
 		gaKeys.Add("utmr","-");
-		gaKeys.Add("utmp", page);
+		gaKeys.Add("utmp", WWW.EscapeURL(page));
 		gaKeys.Add("utmac", this.accountid);
 		gaKeys.Add("utmcc", "__utma" + equalSTR + utmcookie + "__utmz" + equalSTR + utmzzz);
 		

@@ -45,10 +45,10 @@ public class PongAI : MonoBehaviour
         foreach (Attractor a in attractors)
         {
             // Time until reaching the paddle's height; negative means moving away, and zero
-            // vertical speed gives infinity.
+            // vertical speed gives infinity, which never arrives and is skipped.
             float time = (paddleY - a.cachedTransform.position.y) / a.cachedRigidbody.velocity.y;
 
-            if (time > 0f) // only if ur moving towards it
+            if (time > 0f && !float.IsInfinity(time)) // only if ur moving towards it
             {
                 float finalXPos = a.cachedTransform.position.x + (time * a.cachedRigidbody.velocity.x);
 

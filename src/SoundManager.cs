@@ -51,7 +51,7 @@ public class SoundManager : MonoBehaviour
 			DontDestroyOnLoad(gameObject);
 			PreloadSounds();
 
-            sfxOn = true;
+            sfxOn = PlayerPrefs.GetInt("sfx", 1) != 0;
             // Getters return the square root of the stored value and setters square it again, so
             // the stored value round-trips.
             SetMusicVolume(GetMusicVolume());
@@ -93,14 +93,14 @@ public class SoundManager : MonoBehaviour
 
     public AudioSource PlayPreloadedMusic(string audioName, bool autoDestroy, float volume)
     {
-		// StopMusic only affects musicAudioSource, which this method never sets, so the clip it
-		// starts cannot be stopped or faded by the music calls.
+		// The clip it starts becomes the music source, so the music calls stop or fade it.
 		StopMusic();
 		
         AudioClip audioClip;
         if (audioSourcePrefabs.TryGetValue(audioName, out audioClip))
         {
             AudioSource audioSource = SetupAudioSource(audioClip, autoDestroy);
+            musicAudioSource = audioSource;
             audioSource.volume = volume * musicVolume;
             return audioSource;
         }
@@ -220,9 +220,8 @@ public class SoundManager : MonoBehaviour
 		if (musicAudioSource != null)
 		{
 			musicAudioSource.Stop();
-			// Removes only the AudioSource component; its GameObject remains as a child of this
-			// object.
-			Destroy(musicAudioSource);
+			// Removes the AudioSource's whole GameObject, so no empty object is left behind.
+			Destroy(musicAudioSource.gameObject);
 			musicAudioSource = null;
 			currentMusicPath = null;
 		}

@@ -16,15 +16,15 @@ public class Spin : MonoBehaviour {
 		}
 		
 		if(randomInitialRotation) {
-			transform.RotateAround(axis, UnityEngine.Random.Range(0.0f, 360.0f));
+			transform.RotateAround(axis, UnityEngine.Random.Range(0.0f, 360.0f) * Mathf.Deg2Rad);
 		} else {
-			transform.RotateAround(axis, initialRotation);
+			transform.RotateAround(axis, initialRotation * Mathf.Deg2Rad);
 		}
 	}
 
 	void Update()
 	{
-		// spinSpeed is in degrees per second.
-		transform.RotateAround(axis, spinSpeed*Time.deltaTime);
+		// spinSpeed is in degrees per second; this overload of RotateAround takes radians.
+		transform.RotateAround(axis, spinSpeed*Time.deltaTime*Mathf.Deg2Rad);
 	}
 }

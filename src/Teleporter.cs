@@ -52,7 +52,7 @@ public class Teleporter : MonoBehaviour {
 			Panda p = (Panda)c.GetComponent(typeof(Panda));
 			// Pandas added through InPortal are ignored for 0.1 s. Each Dequeue drops the oldest
 			// entry.
-			if(!pandasInPortal.Contains(p))
+			if(p && !pandasInPortal.Contains(p))
 			{
 				p.Portal(teleportTarget.transform, c.transform.position - this.transform.position);
 			}

@@ -28,7 +28,7 @@ public class TouchDrag : MonoBehaviour {
 				}
 			}
 			else if(touch.fingerId == draggingLatchIndex){
-				if(touch.phase == TouchPhase.Ended){
+				if(touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled){
 					draggingLatchIndex = -1;
 				}
 				

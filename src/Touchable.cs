@@ -18,8 +18,8 @@ public class Touchable : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Finger id of the touch that began on this object, or -1; only that finger's Ended phase
-	/// sends TouchEnded.
+	/// Finger id of the touch that began on this object, or -1; only that finger's Ended or
+	/// Canceled phase sends TouchEnded.
 	/// </summary>
 	private int latchedTouch = -1;
 	void Update () {
@@ -34,7 +34,7 @@ public class Touchable : MonoBehaviour {
 					return;
 				}
 			}
-			else if(latchedTouch == t.fingerId && t.phase == TouchPhase.Ended){
+			else if(latchedTouch == t.fingerId && (t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled)){
 				latchedTouch = -1;
 				SendMessage("TouchEnded",SendMessageOptions.DontRequireReceiver);
 				return;

@@ -265,7 +265,9 @@ public class JobTests
 		Do("key Alpha1", "key Alpha2", "wait 0.3");
 		Panda panda = Pandas().First(p => p.IsAlive());
 		panda.rigidbody.velocity = new Vector3(100f, 0f, 0f);
+		float spun = GameObject.Find("Spinner").transform.rotation.eulerAngles.z;
 		Do("wait 1.2");
+		Assert.Equal(108f, (GameObject.Find("Spinner").transform.rotation.eulerAngles.z - spun + 360f) % 360f, 1);
 		Assert.True(panda.rigidbody.velocity.magnitude <= 15.01f);
 		Assert.NotEqual(swingStart.x, GameObject.Find("Oscillator").transform.position.x);
 		Assert.NotEqual(0f, GameObject.Find("Swinger").transform.rotation.eulerAngles.z);
@@ -363,6 +365,12 @@ public class JobTests
 		Assert.Equal(0, Progress.GetTotalStars());
 		Assert.Equal(GameProgressManager.LevelProgressState.Unlocked, Progress.GetLevelProgress(0, 0));
 		Assert.True(Progress.IsChapterLocked(1));
+		// Every star, seen before a new start: the bar is full and its button shows.
+		Earn(240);
+		NewStart();
+		Do("tap PlayButton", "wait 1");
+		Assert.Equal(1f, Get<UISlider>("ProgressSlider").Value);
+		Assert.True(Get<UIButton>("GoToUnlockButton").controlIsEnabled);
 	}
 
 	[Fact]

@@ -106,7 +106,7 @@ public class PlayRuleTests
 	{
 		World.New();
 		PongAI ai = null;
-		Attractor[] pandas = new Attractor[4];
+		Attractor[] pandas = new Attractor[5];
 		World.Scene(() =>
 		{
 			new GameObject("SimulationManager").AddComponent<SimulationManager>();
@@ -144,6 +144,11 @@ public class PlayRuleTests
 		ai.SetDifficulty(1f);
 		Assert.Equal(2f, World.Field<float>(ai, "iminentPos"), 4);
 		Assert.Equal((0.04f * 1f + 1f * 2f + 0.16f * -2f) / (0.04f + 1f + 0.16f), World.Field<float>(ai, "averageXPos"), 4);
+
+		// One moving sideways with no vertical speed never arrives: not counted, and the AI doesn't hang.
+		place(4, new Vector3(0f, -6f, 0f), new Vector3(3f, 0f, 0f));
+		Assert.True(System.Threading.Tasks.Task.Run(() => ai.SetDifficulty(1f)).Wait(5000));
+		Assert.Equal(2f, World.Field<float>(ai, "iminentPos"), 4);
 	}
 
 	[Fact]

@@ -10,6 +10,7 @@ public class ServiceRuleTests
 		World.New();
 		SoundManager.GetInstance().SetMusicVolume(0.5f);
 		SoundManager.GetInstance().SetSFXVolume(0.3f);
+		SoundManager.GetInstance().SetSFX(false);
 		Assert.Equal(0.25f, PlayerPrefs.GetFloat("MusicVolume", -1f), 5);
 		Assert.Equal(0.09f, PlayerPrefs.GetFloat("SFXVolume", -1f), 5);
 
@@ -17,6 +18,7 @@ public class ServiceRuleTests
 		SoundManager sound = SoundManager.GetInstance();
 		Assert.Equal(0.5f, sound.GetMusicVolume(), 5);
 		Assert.Equal(0.3f, sound.GetSFXVolume(), 5);
+		Assert.False(sound.AreSFXOn());
 		sound.PlayMusicAtPath("Audio/Music/MenuPanda");
 		Assert.Equal(0.25f, World.Field<AudioSource>(sound, "musicAudioSource").volume, 5);
 		Assert.Equal(0.09f, sound.PlayPreloadedAudio("click", true, 1f).volume, 5);
@@ -40,6 +42,12 @@ public class ServiceRuleTests
 		Assert.False(menu);
 		Assert.True(game.isPlaying && game.loop);
 		Assert.Equal("InGamePanda", game.clip.name);
+
+		// A jingle stops the music and is stopped by the next music in turn.
+		AudioSource win = sound.PlayPreloadedMusic("win", true, 1f);
+		Assert.False(game.isPlaying);
+		sound.PlayMusicAtPath("Audio/Music/MenuPanda");
+		Assert.False(win.isPlaying);
 	}
 
 	[Fact]
@@ -62,5 +70,6 @@ public class ServiceRuleTests
 		Assert.Contains("utmac=UA-1&", labelled);
 		Assert.Contains("utmhn=example.org&", labelled);
 		Assert.Contains("utme=5(android*tap)&utmt=event", bare);
+		Assert.Contains("&utmp=Fish+%26+Chips&", World.Output(() => ga.LogPage("Fish & Chips")));
 	}
 }
