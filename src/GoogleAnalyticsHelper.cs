@@ -66,7 +66,7 @@ public sealed class GoogleAnalyticsHelper {
 		
 		string utmccn = "utmcsr" + equalSTR + "(direct)" + pipeSTR + "utmccn" + equalSTR + "(direct)" + pipeSTR + "utmcmd" + equalSTR + "(none)"+ WWW.EscapeURL(";");
 		
-		string utmzzz =  clientid + "." + timeSTAMP + ".2.2.2." + utmccn;
+		string utmz =  clientid + "." + timeSTAMP + ".2.2.2." + utmccn;
 		
 		
 		// page must not be null. An empty page falls back to the loaded scene name.
@@ -91,7 +91,7 @@ public sealed class GoogleAnalyticsHelper {
 		gaKeys.Add("utmr","-");
 		gaKeys.Add("utmp", WWW.EscapeURL(page));
 		gaKeys.Add("utmac", this.accountid);
-		gaKeys.Add("utmcc", "__utma" + equalSTR + utmcookie + "__utmz" + equalSTR + utmzzz);
+		gaKeys.Add("utmcc", "__utma" + equalSTR + utmcookie + "__utmz" + equalSTR + utmz);
 		
 		// With action "tap", label "menu" and value 3 this gives "5(android*tap*menu)(3)". With no
 		// label the value is dropped: "5(android*tap)".

@@ -53,9 +53,9 @@ public class LoadingOverlay : MonoBehaviour {
 		Invoke ("HideComplete", time);
 	}
 	
-	void iTweenFloatUpdate(float aFloat){
-		overlay.SetTint(new Color(1f, 1f, 1f, aFloat));
-		currentAlpha = aFloat;
+	void iTweenFloatUpdate(float alpha){
+		overlay.SetTint(new Color(1f, 1f, 1f, alpha));
+		currentAlpha = alpha;
 	}
 	
 	void HideComplete(){

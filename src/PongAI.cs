@@ -13,7 +13,7 @@ public class PongAI : MonoBehaviour
 
     private float paddleHalfWidth = 2f;
     private float averageXPos;
-    private float iminentPos;
+    private float imminentPos;
     private float lerpSpeed;
     private float minThinkTime;
     private float maxThinkTime;
@@ -86,7 +86,7 @@ public class PongAI : MonoBehaviour
             }
         }
 
-        iminentPos = xPos;
+        imminentPos = xPos;
 
         averageXPos /= (normConst > 0f ? normConst : 1f);
 
@@ -134,6 +134,6 @@ public class PongAI : MonoBehaviour
         Gizmos.DrawSphere(new Vector3(averageXPos, paddleY, 0f), 0.5f);
 
         Gizmos.color = Color.green;
-        Gizmos.DrawSphere(new Vector3(iminentPos, paddleY, 0f), 0.5f);
+        Gizmos.DrawSphere(new Vector3(imminentPos, paddleY, 0f), 0.5f);
     }
 }

@@ -128,16 +128,16 @@ public class SimulationManager : MonoBehaviour {
 		GameObject go = new GameObject("MagnetismLine");
 		go.transform.parent = transform;
 		go.transform.localPosition = Vector3.zero;
-		RenderMagnetismLine v3 = go.AddComponent(typeof(RenderMagnetismLine)) as RenderMagnetismLine;
-		v3.transformA = a;
-		v3.transformB = b;
-		v3.renderer.sharedMaterial = magnetismLinesMaterial;
+		RenderMagnetismLine line = go.AddComponent(typeof(RenderMagnetismLine)) as RenderMagnetismLine;
+		line.transformA = a;
+		line.transformB = b;
+		line.renderer.sharedMaterial = magnetismLinesMaterial;
 		// Lines added while attractions are off start hidden to match the others.
 		if(!attractionsEnabled){
-			v3.enabled = false;
-			v3.renderer.enabled = false;
+			line.enabled = false;
+			line.renderer.enabled = false;
 		}
-		magnetismLines.Add(v3);
+		magnetismLines.Add(line);
 	}
 	
 	List<RenderMagnetismLine> magnetismLines;

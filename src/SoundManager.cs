@@ -10,7 +10,7 @@ using UnityEngine;
 public class SoundManager : MonoBehaviour
 {
 	private static SoundManager instance;
-	private Dictionary< string, AudioClip > audioSourcePrefabs;
+	private Dictionary< string, AudioClip > preloadedClips;
 	
 	private Transform cachedTransform;
 	private Transform cachedCameraTransform;
@@ -65,20 +65,20 @@ public class SoundManager : MonoBehaviour
 
 	private void PreloadSounds ()
 	{
-		audioSourcePrefabs = new Dictionary< string, AudioClip>();
+		preloadedClips = new Dictionary< string, AudioClip>();
 
-		UnityEngine.Object[] prefabs = Resources.LoadAll("Audio/Preload", typeof (AudioClip));
-		foreach (AudioClip prefab in prefabs)
+		UnityEngine.Object[] clips = Resources.LoadAll("Audio/Preload", typeof (AudioClip));
+		foreach (AudioClip clip in clips)
 		{
 			// Clip names must be unique; a duplicate name makes Dictionary.Add throw.
-			audioSourcePrefabs.Add(prefab.name, prefab);
+			preloadedClips.Add(clip.name, clip);
 		}
 	}
 
 	public AudioSource PlayPreloadedAudio (string audioName, bool autoDestroy, float volume)
 	{
 		AudioClip audioClip;
-		if (audioSourcePrefabs.TryGetValue(audioName, out audioClip))
+		if (preloadedClips.TryGetValue(audioName, out audioClip))
 		{
 			AudioSource audioSource = SetupAudioSource(audioClip, autoDestroy);
 			audioSource.volume = volume * sfxVolume;
@@ -97,7 +97,7 @@ public class SoundManager : MonoBehaviour
 		StopMusic();
 		
         AudioClip audioClip;
-        if (audioSourcePrefabs.TryGetValue(audioName, out audioClip))
+        if (preloadedClips.TryGetValue(audioName, out audioClip))
         {
             AudioSource audioSource = SetupAudioSource(audioClip, autoDestroy);
             musicAudioSource = audioSource;
@@ -170,10 +170,10 @@ public class SoundManager : MonoBehaviour
             "easetype", "easeincubic"));
     }
 
-    void iTweenFloatUpdate (float aFloat) 
+    void iTweenFloatUpdate (float volume) 
     {
         if (musicAudioSource)
-            musicAudioSource.volume = aFloat;
+            musicAudioSource.volume = volume;
     }
 
 

@@ -133,7 +133,7 @@ public class PlayRuleTests
 		// Crosses y = -5 after 5 s at x = -19: off the left wall to 9, off the right wall to 1.
 		place(0, new Vector3(1f, 0f, 0f), new Vector3(-4f, -1f, 0f));
 		ai.SetDifficulty(1f);
-		Assert.Equal(1f, World.Field<float>(ai, "iminentPos"), 4);
+		Assert.Equal(1f, World.Field<float>(ai, "imminentPos"), 4);
 		Assert.Equal(1f, World.Field<float>(ai, "averageXPos"), 4);
 
 		// Then one crossing after 1 s at x = 2 (weight 1, the first to arrive), one after 2.5 s at x = -2
@@ -142,13 +142,13 @@ public class PlayRuleTests
 		place(2, new Vector3(-2f, 0f, 0f), new Vector3(0f, -2f, 0f));
 		place(3, new Vector3(0f, 0f, 0f), new Vector3(0f, 1f, 0f));
 		ai.SetDifficulty(1f);
-		Assert.Equal(2f, World.Field<float>(ai, "iminentPos"), 4);
+		Assert.Equal(2f, World.Field<float>(ai, "imminentPos"), 4);
 		Assert.Equal((0.04f * 1f + 1f * 2f + 0.16f * -2f) / (0.04f + 1f + 0.16f), World.Field<float>(ai, "averageXPos"), 4);
 
 		// One moving sideways with no vertical speed never arrives: not counted, and the AI doesn't hang.
 		place(4, new Vector3(0f, -6f, 0f), new Vector3(3f, 0f, 0f));
 		Assert.True(System.Threading.Tasks.Task.Run(() => ai.SetDifficulty(1f)).Wait(5000));
-		Assert.Equal(2f, World.Field<float>(ai, "iminentPos"), 4);
+		Assert.Equal(2f, World.Field<float>(ai, "imminentPos"), 4);
 	}
 
 	[Fact]
