@@ -6,7 +6,7 @@ public class AspectRatioZoomOut : MonoBehaviour {
     void Awake()
     {
         // Height over width; 1.5 is the 2:3 portrait shape that needs no change.
-        float actualRatio = (float)Screen.height/(float)Screen.width;
+        float actualRatio = (float)Screen.height/Screen.width;
 
         if(actualRatio > expectedRatio)
         {

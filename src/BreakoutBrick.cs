@@ -22,7 +22,7 @@ public class BreakoutBrick : MonoBehaviour {
 		
 		for(int i = 0; i<hp; i++){
 			// Entry i is hp-1 runs from min toward max: with hp 5 the fractions are 0.2 to 1.0.
-			healthColours[i] = Color.Lerp(minHealthColour, maxHealthColour, ((float)(i+1))/((float)hp));
+			healthColours[i] = Color.Lerp(minHealthColour, maxHealthColour, (float)(i+1)/hp);
 			Vector3 n = new Vector3(healthColours[i].r, healthColours[i].g, healthColours[i].b);
 			// Normalising the RGB keeps colours bright but discards brightness differences between
 			// them.

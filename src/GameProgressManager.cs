@@ -292,7 +292,7 @@ public class GameProgressManager : MonoBehaviour
         // Fraction toward the next threshold, e.g. 45 stars at unlock point 1 gives
         // (45-30)/(65-30) = 0.43; capped at 1 but not floored, so it goes negative if stars fall
         // below the current threshold.
-        return Mathf.Min((float)(stars - curMin)/(float)(range), 1.0f);
+        return Mathf.Min((float)(stars - curMin)/range, 1.0f);
     }
 
     public void CheckUnlockPoint()
@@ -453,8 +453,7 @@ public class GameProgressManager : MonoBehaviour
     {
         // Unpadded form, e.g. "Level2-7", matching the scene name format parsed in
         // OnLevelWasLoaded.
-        string id = "Level" + GetCurrentChapter() + "-" + GetCurrentLevel();
-        return id;
+        return "Level" + GetCurrentChapter() + "-" + GetCurrentLevel();
     }
 
     // ------------------

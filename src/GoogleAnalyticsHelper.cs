@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 
 public sealed class GoogleAnalyticsHelper {
-	public GoogleAnalyticsHelper() {}
 	
 	
 	private static readonly GoogleAnalyticsHelper instance = new GoogleAnalyticsHelper();
@@ -127,7 +126,7 @@ public sealed class GoogleAnalyticsHelper {
 	public void FlushQueue() {
 		foreach(string url in requestQueue) {
 			// Constructing the WWW starts the request. The response is never awaited or checked.
-			WWW www = new WWW(url);
+			new WWW(url);
 		}
 		requestQueue.Clear();
 	}
@@ -141,9 +140,7 @@ public sealed class GoogleAnalyticsHelper {
 		
 		// Whole seconds since 1970. For example, 1 day 2 h 3 min 4 s gives (24+2)*3600+3*60+4 =
 		// 93784.
-		long epochTime = (diff.Days * 24 + diff.Hours) * 60 * 60 + diff.Minutes * 60 + diff.Seconds;
-		
-		return epochTime;
+		return (diff.Days * 24 + diff.Hours) * 60 * 60 + diff.Minutes * 60 + diff.Seconds;
 	}
 
 }

@@ -172,7 +172,7 @@ public class LevelManager : MonoBehaviour {
 		if(numOptionalTargets > 0){
 			// Fraction of stars collected; 2 of 3 gives about 0.667, which is two stars, and only
 			// all of them gives three.
-			float result = ((float)numOptionalTargetsDestroyed / (float)numOptionalTargets);
+			float result = (float)numOptionalTargetsDestroyed / numOptionalTargets;
 			if(result < 0.3333f){
 				GameProgressManager.GetInstance().SetCurrentLevelProgress(GameProgressManager.LevelProgressState.NoStars);
 				return 0;

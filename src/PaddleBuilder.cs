@@ -18,7 +18,7 @@ public class PaddleBuilder : MonoBehaviour
         // p is the pivot's reach to the far edge of the colliders.
         p = (Mathf.Abs(pivotPos.y + (colliderScale.y)));
         // Degrees converted to radians for the angle each collider covers.
-        o = (Mathf.PI * (angleSpread / (float)numColliders)) / 180f;
+        o = (Mathf.PI * (angleSpread / numColliders)) / 180f;
 
         // Width set to the chord across that angle so neighbouring colliders meet around the arc.
         colliderScale = new Vector3(Mathf.Sin(o) * p / Mathf.Sin(0.5f * (Mathf.PI - o)), colliderScale.y, colliderScale.z);

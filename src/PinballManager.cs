@@ -72,9 +72,8 @@ public class PinballManager : MonoBehaviour
         // kill pandas fired
         Object[] pandas = FindObjectsOfType(typeof(Panda));
 
-        foreach (Object o in pandas)
+        foreach (Panda p in pandas)
         {
-            Panda p = o as Panda;
             p.Kill();
         }
 

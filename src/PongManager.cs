@@ -183,7 +183,7 @@ public class PongManager : MonoBehaviour {
 		{
 			// Staggers the kills evenly over 0.5 s. With 3 pandas the delays are 0, 0.25 and 0.5
 			// s.
-			pong.Invoke("Kill", (float)i/((float)pandas.Length - 1f) * 0.5f);
+			pong.Invoke("Kill", i/(pandas.Length - 1f) * 0.5f);
 			i++;
 		}
 		

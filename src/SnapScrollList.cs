@@ -170,6 +170,6 @@ public class SnapScrollList : MonoBehaviour {
 	
 	float IndexToScrollPosition(int index){
 		// Inverse of the above: index 2 of 3 real items gives 1.0.
-		return ((float)index)/((float)(scrollList.Count - 3));
+		return (float)index/(scrollList.Count - 3);
 	}
 }

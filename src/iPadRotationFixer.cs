@@ -3,10 +3,6 @@ using UnityEngine;
 
 public class iPadRotationFixer : MonoBehaviour
 {
-	public iPadRotationFixer()
-	{
-	}
-
 	private void Start()
 	{
 		// Only the two portrait orientations stay allowed while the screen auto-rotates.
