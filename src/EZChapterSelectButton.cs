@@ -59,7 +59,7 @@ public class EZChapterSelectButton : MonoBehaviour {
 			// A locked chapter shows the stars it needs and its button stays disabled.
 			overlayText.Text = "" + GameProgressManager.GetInstance().GetStarsRequiredForChapterUnlock(chapterId);
 			PackedSprite overlay = (PackedSprite) transform.Find("OptionalTarget").GetComponent(typeof(PackedSprite));
-			overlay.SetColor(new Color(1f, 1f, 1f, 1f));
+			overlay.SetColor(Color.white);
 		} else {
 			overlayButton.controlIsEnabled = true;
 			overlayText.Text = "";

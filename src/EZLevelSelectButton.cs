@@ -111,7 +111,7 @@ public class EZLevelSelectButton : MonoBehaviour {
 		} else {
 			postfix = ".mp4";
 		}
-		iPhoneUtils.PlayMovie("IntroVideo" + postfix, new Color(0f, 0f, 0f, 0f), iPhoneMovieControlMode.CancelOnTouch, iPhoneMovieScalingMode.AspectFill);
+		iPhoneUtils.PlayMovie("IntroVideo" + postfix, Color.clear, iPhoneMovieControlMode.CancelOnTouch, iPhoneMovieScalingMode.AspectFill);
 	}
 	
 	void ResetScale()

@@ -11,7 +11,7 @@ public class GameProgressBar : MonoBehaviour {
 		goToUnlockButton = (UIButton) GetComponentInChildren(typeof(UIButton));
 		goToUnlockButton.controlIsEnabled = false;
 		// The unlock button starts disabled and fully transparent until the bar reaches 1.
-		goToUnlockButton.SetColor(new Color(0f, 0f, 0f, 0f));
+		goToUnlockButton.SetColor(Color.clear);
 		
 		UpdateProgress();
 	}
@@ -51,7 +51,7 @@ public class GameProgressBar : MonoBehaviour {
 			
 			if (progress < 1f) {
 				goToUnlockButton.controlIsEnabled = false;
-				goToUnlockButton.SetColor(new Color(0f, 0f, 0f, 0f));
+				goToUnlockButton.SetColor(Color.clear);
 			}
 		} else {
 			// With no new progress the bar jumps straight to the value, and the unlock button shows
@@ -66,7 +66,7 @@ public class GameProgressBar : MonoBehaviour {
 		// The unlock button appears only once the animated value reaches 1.
 		if (v >= 1f) {
 			goToUnlockButton.controlIsEnabled = true;
-			goToUnlockButton.SetColor(new Color(1f, 1f, 1f, 1f));
+			goToUnlockButton.SetColor(Color.white);
 		}
 	}
 	

@@ -14,7 +14,7 @@ public class LoadingOverlay : MonoBehaviour {
 	
 	void Awake (){
 		overlay = (SimpleImageMesh) GetComponentInChildren(typeof(SimpleImageMesh));
-		overlay.SetTint(new Color(1f, 1f, 1f, 1f));
+		overlay.SetTint(Color.white);
 		currentAlpha = 1f;
 		overlay.renderer.enabled = true;
 	}

@@ -12,7 +12,7 @@ public class OptionalTarget : MonoBehaviour {
 		collider.isTrigger = true;
 		sprite = GetComponentInChildren(typeof(PackedSprite)) as PackedSprite;
 		// A random phase keeps several targets from bobbing in step.
-		jiggleOffset = Random.Range(0f,3.1415927f);
+		jiggleOffset = Random.Range(0f,Mathf.PI);
 		
 	}
 	

@@ -109,7 +109,7 @@ public class Panda : Attractor
 
         sprite.PlayAnimInReverse("Teleport");
 
-        AnimateScale.Do(gameObject, EZAnimation.ANIM_MODE.To, new Vector3(1f, 1f, 1f), EZAnimation.sinusIn, 0.325f, 0f, null, null);
+        AnimateScale.Do(gameObject, EZAnimation.ANIM_MODE.To, Vector3.one, EZAnimation.sinusIn, 0.325f, 0f, null, null);
 
         trailRenderer.time = 1.5f;
 

@@ -19,7 +19,7 @@ public class TouchEMP : MonoBehaviour {
 		empSprite = (PackedSprite)GetComponentInChildren(typeof(PackedSprite));
 		
 		bg = (ScrollingBackgroundPattern)FindObjectOfType(typeof(ScrollingBackgroundPattern));
-		currentColour = new Color(0.5f, 0.5f, 0.5f, 1f);
+		currentColour = Color.gray;
 		targetColour = currentColour;
 	}
 	
@@ -64,7 +64,7 @@ public class TouchEMP : MonoBehaviour {
 			targetColour = new Color(c, c, c, 1f);
 		}
 		else{
-			targetColour = new Color(0.5f, 0.5f, 0.5f, 1f);
+			targetColour = Color.gray;
 		}
 		
 		// Blends toward the target so switching on and off fades rather than jumps.
