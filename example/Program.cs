@@ -1,5 +1,5 @@
 // The host's part: builds the scenes, starts the first one, then plays typed commands, one a line,
-// printing after each the current panel of every panel manager (see DESIGN.md §4).
+// printing after each the current panel of every panel manager.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

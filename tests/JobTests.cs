@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>One test a job of JOBS.md, started as the example starts it, through the example's scenes.</summary>
+/// <summary>One test for each job the game offers, started as the example starts it, through the example's scenes.</summary>
 public class JobTests
 {
 	internal static GameProgressManager Progress { get { return GameProgressManager.GetInstance(); } }
